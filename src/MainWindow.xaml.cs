@@ -15,6 +15,7 @@ namespace XCplusDeviceSearch
         public MainWindow()
         {
             InitializeComponent();
+            this.Title = Properties.Resources.appTitle;
 
             // Initialization
             _mainWndVM = new MainWindowVM();
@@ -34,6 +35,7 @@ namespace XCplusDeviceSearch
 
         private void btnTest_Click(object sender, RoutedEventArgs e)
         {
+            _mainWndVM.ConfigureSelectedDevice();
         }
     }
 }

@@ -1,15 +1,102 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Resources;
 using System.Windows;
 using XCplusDeviceSearch.Communication.Device;
 using XCplusDeviceSearch.Communication.Network;
 using XCplusDeviceSearch.Communication.Scanner;
-using XCplusDeviceSearch.Dialogs;
-using XCplusDeviceSearch.Services;
 
 namespace XCplusDeviceSearch.ViewModel
 {
+    /// <summary>
+    /// View model of the main window: searches the devices when the window is loaded, lists
+    /// them and configures the selected one.
+    /// </summary>
+    public class MainWindowVM : ViewModelBase
+    {
+        private DeviceScanHandler _scanHandler;
+        private HmsConfigHandler _configHandler;
+        private string _configMacAddr;
+        private string _headingText;
+
+        public MainWindowVM()
+        {
+            Devices = new ObservableCollection<DeviceDataItem>();
+            _scanHandler = new DeviceScanHandler();
+            _scanHandler.Response += HandleScanResponse;
+            _scanHandler.Finished += HandleScanFinished;
+            _configHandler = new HmsConfigHandler();
+            _configHandler.Response += HandleConfigResponse;
+            _configHandler.Finished += HandleConfigFinished;
+            HeadingText = DeviceData._res.GetString("scanning_Text");
+        }
+
+        public ObservableCollection<DeviceDataItem> Devices { get; private set; }
+
+        public string HeadingText
+        {
+            get { return _headingText; }
+            set
+            {
+                _headingText = value;
+                RaisePropertyChanged("HeadingText");
+            }
+        }
+
+        public void WindowLoaded(object sender, RoutedEventArgs e)
+        {
+            _scanHandler.StartScan();
+        }
+
+        /// <summary>
+        /// Sends the configuration request to the selected device; without a selection it only
+        /// asks for one.
+        /// </summary>
+        public void ConfigureSelectedDevice()
+        {
+            DeviceDataItem selected = Devices.FirstOrDefault(item => item.IsSelected);
+            if (selected == null)
+            {
+                HeadingText = DeviceData._res.GetString("selectDevice_Text");
+                return;
+            }
+            HMSConfiguration hmsConfig = new HMSConfiguration();
+            hmsConfig.MacAddr = selected.DeviceData.MacAddr;
+            _configMacAddr = hmsConfig.MacAddr;
+            _configHandler.StartConfig(hmsConfig);
+        }
+
+        private void HandleScanResponse(object sender, DeviceScanResponseEventArgs e)
+        {
+            Devices.Add(new DeviceDataItem { DeviceData = new DeviceData(e) });
+        }
+
+        private void HandleScanFinished(object sender, UdpScanFinishedEventArgs e)
+        {
+            DataExporter.StoreStringList(App.SCAN_LOG_FILE, _scanHandler.LogMsg);
+            HeadingText = string.Format(DeviceData._res.GetString("scanFinished_Text"), e.ResponseCount);
+        }
+
+        private void HandleConfigResponse(object sender, HMSConfigResponseEventArgs e)
+        {
+            string replyText = "";
+            if (e.ConfigResult == HMSConfigResult.ErrUnknown)
+            {
+                replyText = e.ErrUnknown;
+            }
+            HeadingText = string.Format(DeviceData._res.GetString("configResponse_Text"), _configMacAddr, e.ConfigResult, replyText);
+        }
+
+        private void HandleConfigFinished(object sender, HMSConfigFinishedEventArgs e)
+        {
+            if (e.UdpBroadcastResult.ResponseCount == 0)
+            {
+                HeadingText = string.Format(DeviceData._res.GetString("configNoResponse_Text"), e.MacAddr);
+            }
+        }
+    }
+
     /// <summary>
     /// Holds a copy of one scan response for display. Fields of the interface the reply did not
     /// come from are replaced with "-".
@@ -74,7 +161,7 @@ namespace XCplusDeviceSearch.ViewModel
             }
         }
 
-        private static ResourceManager _res = new ResourceManager("XCplusDeviceSearch.Resources.LanguageResources.Local.MainWindowRes", typeof(App).Assembly);
+        internal static ResourceManager _res = new ResourceManager("XCplusDeviceSearch.Resources.LanguageResources.Local.MainWindowRes", typeof(App).Assembly);
     }
 
     /// <summary>
