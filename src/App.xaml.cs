@@ -91,9 +91,10 @@ namespace XCplusDeviceSearch
             else
             {
                 Action<object, UnhandledExceptionEventArgs> dt = HandleAppDomainException;
-                // Asynchronous invokation of the HandleAppDomainException method in the main thread.
-                // If synchonous invokation would be used the applicatoin would hang.
-                this.Dispatcher.BeginInvoke(dt, sender, e);
+                // Synchronous invokation of the HandleAppDomainException method in the main thread:
+                // the runtime ends the process as soon as this handler returns, so it waits until
+                // the dialog is closed.
+                this.Dispatcher.Invoke(dt, sender, e);
             }
         }
     }

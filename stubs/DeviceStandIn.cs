@@ -1,7 +1,8 @@
 // Stand-in for one device on the network, for the tests: it listens on 127.0.0.1 at a free port
 // (the request port of the test), answers the scan request with a key=value reply built from its
-// own fields and a configuration request for its own MAC address with "Reconfigured:". It stays
-// silent to anything else, a configuration for another MAC address among it.
+// own fields and a configuration request for its own MAC address with "Reconfigured:", taking over
+// the values the request carries. It stays silent to anything else, a configuration for another
+// MAC address among it.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -81,8 +82,14 @@ namespace XCplusDeviceSearch.Tests
                     {
                         reply = ScanReply(Fields);
                     }
-                    else if (request == XCplusUDPTokens.CONFIG_TOKEN + " " + Fields[XCplusUDPTokens.MAC_ADDR_ETH] + XCplusUDPTokens.DELIMITER)
+                    else if (request.StartsWith(XCplusUDPTokens.CONFIG_TOKEN + " " + Fields[XCplusUDPTokens.MAC_ADDR_ETH] + XCplusUDPTokens.DELIMITER))
                     {
+                        // The values after the MAC address become the device's own.
+                        Dictionary<string, string> values = ResponseParserTools.GetResponseValues(request.Substring(request.IndexOf(XCplusUDPTokens.DELIMITER) + 1), XCplusUDPTokens.KEY_VAL_TOKEN, XCplusUDPTokens.DELIMITER);
+                        foreach (KeyValuePair<string, string> value in values ?? new Dictionary<string, string>())
+                        {
+                            Fields[value.Key] = value.Value;
+                        }
                         reply = XCplusUDPTokens.RECONFIG_TOKEN + " " + Fields[XCplusUDPTokens.MAC_ADDR_ETH];
                     }
                     if (reply != null)

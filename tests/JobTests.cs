@@ -92,10 +92,12 @@ namespace XCplusDeviceSearch.Tests
                     results.Add(((HMSConfigResponseEventArgs)e).ConfigResult);
                 };
 
-                foreach (string macAddr in new[] { "00:30:11:0A:0B:0C", "00:30:11:0A:0B:FF" })
+                HMSConfiguration staticAddress = new HMSConfiguration { MacAddr = "00:30:11:0A:0B:0C" };
+                staticAddress.IpAddr = "192.168.1.20";
+                staticAddress.SubnetMask = "255.255.255.0";
+                staticAddress.Gateway = "192.168.1.1";
+                foreach (HMSConfiguration hmsConfig in new[] { new HMSConfiguration { MacAddr = "00:30:11:0A:0B:0C" }, new HMSConfiguration { MacAddr = "00:30:11:0A:0B:FF" }, staticAddress })
                 {
-                    HMSConfiguration hmsConfig = new HMSConfiguration();
-                    hmsConfig.MacAddr = macAddr;
                     MemoryStream msgBuffer = new MemoryStream();
                     hmsConfig.Serialize(msgBuffer);
                     scanner.BroadcastRequests = new List<byte[]> { msgBuffer.ToArray() };
@@ -103,7 +105,7 @@ namespace XCplusDeviceSearch.Tests
                     UdpScanFinishedEventArgs finished = RunToEnd(scanner);
 
                     Assert.Equal(UdpScanResult.Success, finished.Result);
-                    if (macAddr == device.Fields[XCplusUDPTokens.MAC_ADDR_ETH])
+                    if (hmsConfig.MacAddr == device.Fields[XCplusUDPTokens.MAC_ADDR_ETH])
                     {
                         Assert.Equal(1, finished.ResponseCount);
                         Assert.Equal(1, RequestsSent(scanner));
@@ -115,7 +117,11 @@ namespace XCplusDeviceSearch.Tests
                         Assert.Equal(2, RequestsSent(scanner));
                     }
                 }
-                Assert.Equal(new[] { HMSConfigResult.Success }, results);
+                Assert.Equal(new[] { HMSConfigResult.Success, HMSConfigResult.Success }, results);
+                // The device took over the addresses of the last configuration.
+                Assert.Equal("192.168.1.20", device.Fields[XCplusUDPTokens.IP_ADDR_ETH]);
+                Assert.Equal("255.255.255.0", device.Fields[XCplusUDPTokens.SUBNET_MASK_ETH]);
+                Assert.Equal("192.168.1.1", device.Fields[XCplusUDPTokens.GATEWAY_ETH]);
             }
         }
 

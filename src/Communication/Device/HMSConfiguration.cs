@@ -118,8 +118,8 @@ namespace XCplusDeviceSearch.Communication.Device
 		#region ControllerCommand methods
 
         /// <summary>
-        /// Writes one "Configure: &lt;mac&gt;," request followed by a zero terminator; only MacAddr
-        /// is sent from this object.
+        /// Writes one "Configure: &lt;mac&gt;," request, then a "key = value," pair for each
+        /// Ethernet value that is set, followed by a zero terminator.
         /// </summary>
         public void Serialize(System.IO.MemoryStream serializationStream)
         {
@@ -135,6 +135,14 @@ namespace XCplusDeviceSearch.Communication.Device
             config.Append(" ");
             config.Append(this.MacAddr);
             config.Append(XCplusUDPTokens.DELIMITER);
+            // Unset values are left out, so a request for the MAC address alone stays as it was.
+            AppendValue(config, XCplusUDPTokens.IP_ADDR_ETH, this.IpAddr, keyValueSep);
+            AppendValue(config, XCplusUDPTokens.SUBNET_MASK_ETH, this.SubnetMask, keyValueSep);
+            AppendValue(config, XCplusUDPTokens.GATEWAY_ETH, this.Gateway, keyValueSep);
+            if (this.DhcpEnabled || !string.IsNullOrEmpty(this.IpAddr))
+            {
+                AppendValue(config, XCplusUDPTokens.DHCP_ETH, ToHMSBool(this.DhcpEnabled), keyValueSep);
+            }
 
             // Encoding.Default is the system ANSI code page, while replies are decoded as ASCII.
             byte[] configArray = Encoding.Default.GetBytes(config.ToString());
@@ -155,6 +163,14 @@ namespace XCplusDeviceSearch.Communication.Device
                 return XCplusUDPTokens.TRUE;
             }
             return XCplusUDPTokens.FALSE;
+        }
+
+        private void AppendValue(StringBuilder config, string key, string value, string keyValueSep)
+        {
+            if (!string.IsNullOrEmpty(value))
+            {
+                config.Append(key + keyValueSep + value + XCplusUDPTokens.DELIMITER);
+            }
         }
 
         #endregion Methods
