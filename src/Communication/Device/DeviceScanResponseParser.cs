@@ -131,17 +131,17 @@ namespace XCplusDeviceSearch.Communication.Device
                 //DHCP ETH
                 key = XCplusUDPTokens.DHCP_ETH;
                 rawVal = hmsResponseKeyValue[key];
-                bool dchpOn;
+                bool dhcpOn;
                 // Boolean.TryParse accepts "true"/"false" in any case with surrounding whitespace;
                 // on failure DhcpEth keeps its previous value.
-                if (Boolean.TryParse(rawVal, out dchpOn) == false)
+                if (Boolean.TryParse(rawVal, out dhcpOn) == false)
                 {
                     parseSuccess = false;
                     error.AppendLine(rawVal + " Invalid value for key " + key);
                 }
                 else
                 {
-                    _scanResponse.DhcpEth = dchpOn;
+                    _scanResponse.DhcpEth = dhcpOn;
                 }
 
 				//MAC ADDR WLAN
@@ -187,14 +187,14 @@ namespace XCplusDeviceSearch.Communication.Device
 				//DHCP WLAN
 				key = XCplusUDPTokens.DHCP_WLAN;
 				rawVal = hmsResponseKeyValue[key];
-				if (Boolean.TryParse(rawVal, out dchpOn) == false)
+				if (Boolean.TryParse(rawVal, out dhcpOn) == false)
 				{
 					parseSuccess = false;
 					error.AppendLine(rawVal + " Invalid value for key " + key);
 				}
 				else
 				{
-					_scanResponse.DhcpWlan = dchpOn;
+					_scanResponse.DhcpWlan = dhcpOn;
 				}
 
                 //IP SERVICE
