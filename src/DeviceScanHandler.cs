@@ -25,7 +25,7 @@ namespace XCplusDeviceSearch
         {
             // The request list and the parameters are set once here, and every StartScan reuses
             // them unchanged.
-            _scanner = new UdpScanner(20100, 20000);
+            _scanner = new UdpScanner((int)ScanPorts.UDPRxPort, (int)ScanPorts.UDPTxPort);
 
             // Set Scanner broadcast requests (Scan)
             _scanner.BroadcastRequests = new List<byte[]>();//Forming requests to be sent.

@@ -28,7 +28,7 @@ namespace XCplusDeviceSearch
         /// </summary>
         public HmsConfigHandler()
         {
-            _scanner = new UdpScanner(4360, 20000);
+            _scanner = new UdpScanner(4360, (int)ScanPorts.UDPTxPort);
             _scanner.MultiIpAddr = false;
             _scanner.ResponseParser = new HMSConfigResponseParser();
             _scanner.Response += HandleHmsConfigResponse;
