@@ -149,7 +149,7 @@ namespace XCplusDeviceSearch.Communication.Device
             serializationStream.Write(configArray, 0, configArray.Length);
             // The trailing zero byte marks the end of the request, matching the zero that reply
             // parsing strips.
-            serializationStream.WriteByte((byte)0);
+            serializationStream.WriteByte(0);
         }
 
 

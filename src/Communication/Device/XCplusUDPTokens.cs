@@ -66,8 +66,7 @@ namespace XCplusDeviceSearch.Communication.Device
         /// </summary>
         public static Byte[] ScanRequestBytes()
         {
-            List<Byte> scanBytes = new List<byte>(Encoding.ASCII.GetBytes(XCplusUDPTokens.SCAN_TOKEN));
-            return scanBytes.ToArray();
+            return Encoding.ASCII.GetBytes(XCplusUDPTokens.SCAN_TOKEN);
         }
 
 
