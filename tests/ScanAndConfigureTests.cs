@@ -16,7 +16,7 @@ namespace XCplusDeviceSearch.Tests
     /// The device search and the device configuration, with the scanner set up as the handlers set
     /// it up, against the device stand-in on 127.0.0.1.
     /// </summary>
-    public class JobTests
+    public class ScanAndConfigureTests
     {
         private static UdpScanner NewScanner(int rxPort, int txPort, IUdpResponseParser parser, int maxResponseCount)
         {
